@@ -57,7 +57,10 @@ public static class Program {
 
 	public static GameObject Find(string name) => GameObject.scene.FirstOrDefault(g => g.name == name) ?? throw new ArgumentException("no object " + name);
 
-	static GameObject Active(string name) => Find(name).activeInHierarchy ? Find(name) : throw new ArgumentException(name + " is not active");
+	static GameObject Active(string name) {
+		GameObject g = Find(name);
+		return g.activeInHierarchy ? g : throw new ArgumentException(name + " is not active");
+	}
 
 	static Collider Body(GameObject g) => g.GetComponent<Collider>() ?? throw new ArgumentException(g.name + " has no Collider");
 
